@@ -15,7 +15,7 @@ namespace IAStorDataMgr
         [DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
         internal static extern bool SetProcessAffinityMask(
             IntPtr handle,
-            ulong mask);
+            UIntPtr mask);
 
         [DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
         internal static extern IntPtr GetCurrentProcess();
@@ -34,7 +34,7 @@ namespace IAStorDataMgr
 
                 if (GetNumaNodeProcessorMask(0, out processorMask))
                 {
-                    SetProcessAffinityMask(GetCurrentProcess(), processorMask);
+                    SetProcessAffinityMask(GetCurrentProcess(), (UIntPtr)processorMask);
                 }
 
                 Console.WriteLine("The IAStorService has started.  Press return to stop the service.");

@@ -38,7 +38,7 @@ int GetNumaNodeProcessorMask(unsigned short node, uint64_t *mask)
     return 1;
 }
 
-int SetProcessAffinityMask(void *process, uint64_t mask)
+int SetProcessAffinityMask(void *process, uintptr_t mask)
 {
     cpu_set_t set;
     DIR *tasks = opendir("/proc/self/task");
@@ -46,7 +46,7 @@ int SetProcessAffinityMask(void *process, uint64_t mask)
     int done = tasks != NULL;
 
     CPU_ZERO(&set);
-    for (int cpu = 0; cpu < 64; cpu++)
+    for (int cpu = 0; cpu < 8 * (int)sizeof mask; cpu++)
     {
         if (mask >> cpu & 1)
         {
